@@ -1,5 +1,4 @@
-// Example host: does the host's part for the plug-in, creating it, firing its created handler
-// and saving and retrieving the settings given on the command line.
+// Example host: does the host's part, creating the plug-in and using it.
 using System;
 using System.Collections.Generic;
 using System.Reflection;

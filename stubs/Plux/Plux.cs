@@ -30,10 +30,9 @@ namespace Plux
 
     public class ExtensionInfo
     {
-        // The host's log: writes the message type and text to standard error.
         public void LogEvent(LogEventArgs args)
         {
-            Console.Error.WriteLine(args.MessageType + ": " + args.Message);
+            Console.Error.WriteLine(args.Text);
         }
     }
 
@@ -41,13 +40,10 @@ namespace Plux
     {
         public LogEventArgs(MessageType messageType, VerbosityLevel verbosity, string message)
         {
-            this.MessageType = messageType;
-            this.Message = message;
+            this.Text = messageType + ": " + message;
         }
 
-        public MessageType MessageType { get; }
-
-        public string Message { get; }
+        public string Text { get; }
     }
 
     public enum MessageType { Error }
