@@ -13,8 +13,7 @@ namespace Example
             IPersistor persistor = new IsolatedStoragePersistor.IsolatedStoragePersistor();
             Type type = persistor.GetType();
             string onCreated = type.GetCustomAttribute<ExtensionAttribute>().OnCreated;
-            ExtensionEventArgs args = new ExtensionEventArgs { ExtensionInfo = new ExtensionInfo() };
-            type.GetMethod(onCreated).Invoke(persistor, new object[] { null, args });
+            type.GetMethod(onCreated).Invoke(persistor, new object[] { null, new ExtensionEventArgs { ExtensionInfo = new ExtensionInfo() } });
             return persistor;
         }
 

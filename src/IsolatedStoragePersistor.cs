@@ -34,7 +34,7 @@ namespace IsolatedStoragePersistor
             // A missing file yields default(T), so callers must handle null for reference types;
             // this check runs before the stream opens, so OpenOrCreate never creates an empty file
             // here.
-            if (isoStore.GetFileNames(settingsFileName).Length == 0) return default(T);
+            if (isoStore.GetFileNames(settingsFileName).Length == 0) { isoStore.Close(); return default(T); }
             Stream isoStream = new IsolatedStorageFileStream(settingsFileName, FileMode.OpenOrCreate, isoStore);
             try
             {
@@ -50,6 +50,7 @@ namespace IsolatedStoragePersistor
             finally
             {
                 isoStream.Close();
+                isoStore.Close();
             }
 
             return default(T);
@@ -58,13 +59,15 @@ namespace IsolatedStoragePersistor
         public void Save(ISerializable data)
         {
             IsolatedStorageFile isoStore = IsolatedStorageFile.GetStore(IsolatedStorageScope.User | IsolatedStorageScope.Assembly, null, null);
-            // FileMode.Create truncates any previous file, so a failed serialization can leave a
-            // partial or empty file that the next Retrieve reports as a deserialize error.
-            Stream isoStream = new IsolatedStorageFileStream(settingsFileName, FileMode.Create, isoStore);
+            MemoryStream buffer = new MemoryStream();
             try
             {
                 IFormatter formatter = new BinaryFormatter();
-                formatter.Serialize(isoStream, data);
+                formatter.Serialize(buffer, data);
+                using (Stream isoStream = new IsolatedStorageFileStream(settingsFileName, FileMode.Create, isoStore))
+                {
+                    buffer.WriteTo(isoStream);
+                }
             }
             catch (Exception)
             {
@@ -72,7 +75,7 @@ namespace IsolatedStoragePersistor
             }
             finally
             {
-                isoStream.Close();
+                isoStore.Close();
             }
         }
 

@@ -35,8 +35,11 @@ namespace Tests
         [Fact]
         public void LogsFailuresToTheHost()
         {
+            persistor.Save(new LinkedList<string>(new[] { "red" }));
             persistor.Save(new Unserializable());
             Assert.Contains("Error on serializing data.", log.ToString());
+            Assert.Equal(new[] { "red" }, persistor.Retrieve<LinkedList<string>>());
+            store.CreateFile(FileName).Close();
             Assert.Null(persistor.Retrieve<LinkedList<string>>());
             Assert.Contains("Error on deserializing data.", log.ToString());
         }

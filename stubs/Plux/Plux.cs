@@ -23,7 +23,7 @@ namespace Plux
         void Save(ISerializable data);
     }
 
-    public class ExtensionEventArgs : EventArgs
+    public class ExtensionEventArgs
     {
         public ExtensionInfo ExtensionInfo { get; set; }
     }
@@ -36,7 +36,7 @@ namespace Plux
         }
     }
 
-    public class LogEventArgs : EventArgs
+    public class LogEventArgs
     {
         public LogEventArgs(MessageType messageType, VerbosityLevel verbosity, string message)
         {
